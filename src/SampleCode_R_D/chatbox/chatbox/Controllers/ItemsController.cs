@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Entity;
+using System.Linq.Expressions;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using MvcApplication1.Models;
+
+namespace MvcApplication1.Controllers
+{
+    public class ItemsController : Controller
+    {
+        private itemImplementation itemImp; 
+        public ItemsController(itemImplementation o)
+        {
+            itemImp = o;
+        }
+
+        // GET: /Items/loadedItems
+
+        public ActionResult loadedItems()
+        {
+            
+
+            ViewBag.Title = "Ad's Globe a free classified Ad's Website buy and sell easily";
+            ViewBag.Home = "/";
+            ViewBag.About = "/home/about";
+            ViewBag.Contact = "/home/contact";
+            ViewBag.SignIn = "/account/signin";
+            ViewBag.SignUp = "/account/signup";
+            
+
+
+            bool flag = true;
+            try
+            {
+                string cookie = Request.Cookies["email"].Value;
+                if (cookie == "")
+                {
+                    flag = true;
+                }
+                else
+                {
+                    flag = false;
+                }
+            }
+            catch (Exception e) { }
+
+            string cat = Request.QueryString["category"];
+
+            List<TimeLine> h = itemImp.loadedItems(cat);
+            if (h != null)
+            {
+
+                ViewBag.data = h;
+
+                ViewBag.flag = flag;
+
+                return View();
+            }
+
+            ViewBag.flag = flag;
+
+            return RedirectToAction("/");
+        }
+
+
+        public ActionResult vehicle()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "vehicles").ToList();
+
+            if (s != null)
+            {
+
+
+                ViewBag.datu = s;
+            }
+            else
+            {
+
+
+                return RedirectToAction("/");
+            }
+            return RedirectToAction("loadedItems");
+        }
+
+        public ActionResult mobile()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "mobile").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult furniture()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "furniture").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult bicycles()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "bicycle").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult bikes()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "bikes").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult books()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "books").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult fashion()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "fashion").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult animals()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "animals").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult computers()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "computer").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+        public ActionResult others()
+        {
+            Database1Entities Mydb = new Database1Entities();
+            List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "Other").ToList();
+            ViewBag.data = s;
+
+            return RedirectToAction("/Items/loadedItems");
+        }
+
+
+        [HttpPostAttribute]
+        public ActionResult searchResult() {
+
+            return RedirectToAction("loadedItems1");
+        }
+
+        public ActionResult loadedItems1()
+        {
+            ViewBag.Title = "Ad's Globe a free classified Ad's Website buy and sell easily";
+            ViewBag.Home = "/";
+            ViewBag.About = "/home/about";
+            ViewBag.Contact = "/home/contact";
+            ViewBag.SignIn = "/account/signin";
+            ViewBag.SignUp = "/account/signup";
+            
+
+            bool flag = true;
+            try
+            {
+                string cookie = Request.Cookies["email"].Value;
+                if (cookie == "")
+                {
+                    flag = true;
+                }
+                else
+                {
+                    flag = false;
+                }
+            }
+            catch (Exception e) { }
+
+            ViewBag.flag = flag;
+
+            string city = Request["cityBtn"];
+            string searchbar = Request["searchbar"];
+            
+
+            ViewBag.data = itemImp.loadedItems1(searchbar, city);
+
+            return View();
+        }
+
+
+
+    }
+}
