@@ -1,25 +1,9 @@
-using System.Net;
 using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class AccountTests
 {
-    // Posts an ad through the postAd form, as the signed-in member of this browser.
-    static async Task PostAd(HttpClient member, string company, string city, string category, byte[] photo)
-    {
-        string form = await member.GetStringAsync("/account/postAd");
-        string uid = Regex.Match(form, "name=\"uid\" value=\"(\\d+)\"").Groups[1].Value;
-        var content = new MultipartFormDataContent();
-        foreach (var (name, value) in new[] { ("uid", uid), ("company", company), ("details", company + " details"), ("phone", "555"),
-                                              ("address", "1 Main Street"), ("city", city), ("price", "40"), ("category", category) })
-            content.Add(new StringContent(value), name);
-        var file = new ByteArrayContent(photo);
-        file.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
-        content.Add(file, "ImageData", "photo.jpg");
-        (await member.PostAsync("/account/saveTimeLineData", content)).EnsureSuccessStatusCode();
-    }
-
     static int AdId(string timeline, string company) =>
         int.Parse(Regex.Match(timeline, "RetrieveImage/(\\d+)\" alt=\"\" width=\"200\" />\\s*<b>" + company).Groups[1].Value);
 
@@ -61,7 +45,7 @@ public class AccountTests
     {
         var member = await Site.Member();
         byte[] photo = { 1, 2, 3, 4, 5 };
-        await PostAd(member, "Bikeshop", Site.Unique("city"), "bikes", photo);
+        await member.PostAd("Bikeshop", Site.Unique("city"), "bikes", photo);
         string timeline = await member.GetStringAsync("/account/timeline");
         Assert.Contains("Bikeshop details", timeline);
         Assert.Equal(photo, await member.GetByteArrayAsync("/account/RetrieveImage/" + AdId(timeline, "Bikeshop")));
@@ -71,7 +55,7 @@ public class AccountTests
     public async Task EditChangesFilledFieldsAndKeepsEmptyOnes()
     {
         var member = await Site.Member();
-        await PostAd(member, "Oldname", "Lyon", "books", new byte[] { 9 });
+        await member.PostAd("Oldname", "Lyon", "books", new byte[] { 9 });
         int id = AdId(await member.GetStringAsync("/account/timeline"), "Oldname");
         Assert.Contains("value=\"Oldname\"", await (await member.PostAsync("/account/updatePost/" + id, null)).Content.ReadAsStringAsync());
 
@@ -92,8 +76,8 @@ public class AccountTests
     public async Task DeletedAdIsGoneFromTimeline()
     {
         var member = await Site.Member();
-        await PostAd(member, "Sofaco", "Nice", "furniture", new byte[] { 7 });
-        await PostAd(member, "Tableco", "Nice", "furniture", new byte[] { 8 });
+        await member.PostAd("Sofaco", "Nice", "furniture", new byte[] { 7 });
+        await member.PostAd("Tableco", "Nice", "furniture", new byte[] { 8 });
         await member.GetAsync("/account/deletePost/" + AdId(await member.GetStringAsync("/account/timeline"), "Sofaco"));
         string timeline = await member.GetStringAsync("/account/timeline");
         Assert.DoesNotContain("Sofaco", timeline);
@@ -105,8 +89,8 @@ public class AccountTests
     {
         var member = await Site.Member();
         string city = Site.Unique("city"), other = Site.Unique("city");
-        await PostAd(member, "Herecars", city, "vehicles", new byte[] { 1 });
-        await PostAd(member, "Therecars", other, "vehicles", new byte[] { 1 });
+        await member.PostAd("Herecars", city, "vehicles", new byte[] { 1 });
+        await member.PostAd("Therecars", other, "vehicles", new byte[] { 1 });
         string json = await Site.Browser().GetStringAsync("/account/searchCategory?cat=" + city);
         Assert.Contains("\"Company\":\"Herecars\"", json);
         Assert.DoesNotContain("Therecars", json);

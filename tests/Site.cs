@@ -1,4 +1,6 @@
 using System.Net;
+using System.Net.Http.Headers;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Talks to the running site at http://127.0.0.1:8080 (started by run.sh) as a browser would.
@@ -22,6 +24,21 @@ public static class Site
 
     public static async Task<HttpResponseMessage> SignIn(this HttpClient browser, string email, string password) =>
         await browser.Form("/account/verify", "Email", email, "Password", password);
+
+    // Posts an ad through the postAd form, as the signed-in member of this browser.
+    public static async Task PostAd(this HttpClient member, string company, string city, string category, byte[] photo)
+    {
+        string form = await member.GetStringAsync("/account/postAd");
+        string uid = Regex.Match(form, "name=\"uid\" value=\"(\\d+)\"").Groups[1].Value;
+        var content = new MultipartFormDataContent();
+        foreach (var (name, value) in new[] { ("uid", uid), ("company", company), ("details", company + " details"), ("phone", "555"),
+                                              ("address", "1 Main Street"), ("city", city), ("price", "40"), ("category", category) })
+            content.Add(new StringContent(value), name);
+        var file = new ByteArrayContent(photo);
+        file.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
+        content.Add(file, "ImageData", "photo.jpg");
+        (await member.PostAsync("/account/saveTimeLineData", content)).EnsureSuccessStatusCode();
+    }
 
     // A new member, signed up and signed in: the browser then holds the email and userID cookies.
     public static async Task<HttpClient> Member()

@@ -83,7 +83,7 @@ namespace MvcApplication1.Controllers
 
                 return RedirectToAction("/");
             }
-            return RedirectToAction("loadedItems");
+            return RedirectToAction("loadedItems", new { category = "vehicles" });
         }
 
         public ActionResult mobile()
@@ -92,7 +92,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "mobile").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "mobile" });
         }
 
         public ActionResult furniture()
@@ -101,7 +101,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "furniture").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "furniture" });
         }
 
         public ActionResult bicycles()
@@ -110,7 +110,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "bicycle").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "bicycle" });
         }
 
         public ActionResult bikes()
@@ -119,7 +119,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "bikes").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "bikes" });
         }
 
         public ActionResult books()
@@ -128,7 +128,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "books").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "books" });
         }
 
         public ActionResult fashion()
@@ -137,7 +137,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "fashion").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "fashion" });
         }
 
         public ActionResult animals()
@@ -146,7 +146,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "animals").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "animals" });
         }
 
         public ActionResult computers()
@@ -155,7 +155,7 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "computer").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "computer" });
         }
 
         public ActionResult others()
@@ -164,14 +164,14 @@ namespace MvcApplication1.Controllers
             List<TimeLine> s = Mydb.TimeLines.Where(x => x.Category == "Other").ToList();
             ViewBag.data = s;
 
-            return RedirectToAction("/Items/loadedItems");
+            return RedirectToAction("loadedItems", new { category = "Other" });
         }
 
 
         [HttpPostAttribute]
         public ActionResult searchResult() {
 
-            return RedirectToAction("loadedItems1");
+            return RedirectToAction("loadedItems1", new { searchbar = Request["searchbar"], cityBtn = Request["cityBtn"] });
         }
 
         public ActionResult loadedItems1()
