@@ -11,6 +11,8 @@ public class AccountTests
     public async Task SignUpThenSignInLandsOnTimelineWithUserIdCookie()
     {
         var browser = Site.Browser(followRedirects: false);
+        Assert.Contains("action=\"/account/insert\"", await browser.GetStringAsync("/account/signup"));
+        Assert.Contains("action=\"/account/verify\"", await browser.GetStringAsync("/account/signin"));
         string name = Site.Unique("alice");
         await browser.SignUp(name, name + "@example.com", "pw1");
         var response = await browser.SignIn(name + "@example.com", "pw1");
@@ -91,6 +93,7 @@ public class AccountTests
         string city = Site.Unique("city"), other = Site.Unique("city");
         await member.PostAd("Herecars", city, "vehicles", new byte[] { 1 });
         await member.PostAd("Therecars", other, "vehicles", new byte[] { 1 });
+        Assert.Contains("/account/searchCategory?cat=", await member.GetStringAsync("/account/search"));
         string json = await Site.Browser().GetStringAsync("/account/searchCategory?cat=" + city);
         Assert.Contains("\"Company\":\"Herecars\"", json);
         Assert.DoesNotContain("Therecars", json);

@@ -6,6 +6,7 @@ public class AdminTests
     public async Task MessageSentThroughContactFormShowsOnDashboard()
     {
         var browser = Site.Browser();
+        Assert.Contains("action=\"/home/saveMessage\"", await browser.GetStringAsync("/home/contact"));
         string subject = Site.Unique("subject");
         var response = await browser.Form("/home/saveMessage", "Name", "Eve", "Email", "eve@example.com", "Subject", subject, "Msg", "Hello there");
         Assert.Equal("/", response.RequestMessage.RequestUri.AbsolutePath);
