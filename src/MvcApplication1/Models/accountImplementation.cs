@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Helpers;
 
 namespace MvcApplication1.Models
 {
@@ -14,6 +15,7 @@ namespace MvcApplication1.Models
         public void insert(User user)
         {
             var db = new Database1Entities();
+            user.Password = Crypto.HashPassword(user.Password ?? "");
             db.Users.Add(user);
             db.SaveChanges();
         }
@@ -21,13 +23,13 @@ namespace MvcApplication1.Models
         public bool verify(string email, string password)
         {
             var db = new Database1Entities();
-            return db.Users.Any(x => x.Email == email && x.Password == password);
+            return db.Users.Where(x => x.Email == email).AsEnumerable().Any(x => Crypto.VerifyHashedPassword(x.Password, password ?? ""));
         }
 
         public int getId(string email, string password)
         {
             var db = new Database1Entities();
-            return db.Users.First(x => x.Email == email && x.Password == password).Id;
+            return db.Users.Where(x => x.Email == email).AsEnumerable().First(x => Crypto.VerifyHashedPassword(x.Password, password ?? "")).Id;
         }
 
         public void saveTimeLineData(TimeLine post)
