@@ -11,6 +11,8 @@ public class AccountTests
     public async Task SignUpThenSignInLandsOnTimelineWithUserIdCookie()
     {
         var browser = Site.Browser(followRedirects: false);
+        foreach (string page in new[] { "/account/timeline", "/account/postAd" })
+            Assert.Contains("/account/signin", (await browser.GetAsync(page)).Headers.Location.OriginalString);
         Assert.Contains("action=\"/account/insert\"", await browser.GetStringAsync("/account/signup"));
         Assert.Contains("action=\"/account/verify\"", await browser.GetStringAsync("/account/signin"));
         string name = Site.Unique("alice");
@@ -67,6 +69,8 @@ public class AccountTests
         var noFile = new ByteArrayContent([]);
         noFile.Headers.ContentDisposition = ContentDispositionHeaderValue.Parse("form-data; name=\"ImageData\"; filename=\"\"");
         content.Add(noFile);
+        await (await Site.Member()).PostAsync("/account/saveUpdatedData/" + id, content);
+        Assert.Contains("<b>Oldname</b>", await member.GetStringAsync("/account/timeline"));
         await member.PostAsync("/account/saveUpdatedData/" + id, content);
 
         string timeline = await member.GetStringAsync("/account/timeline");
@@ -81,6 +85,7 @@ public class AccountTests
         await member.PostAd("Sofaco", "Nice", "furniture", new byte[] { 7 });
         await member.PostAd("Tableco", "Nice", "furniture", new byte[] { 8 });
         await member.GetAsync("/account/deletePost/" + AdId(await member.GetStringAsync("/account/timeline"), "Sofaco"));
+        await (await Site.Member()).GetAsync("/account/deletePost/" + AdId(await member.GetStringAsync("/account/timeline"), "Tableco"));
         string timeline = await member.GetStringAsync("/account/timeline");
         Assert.DoesNotContain("Sofaco", timeline);
         Assert.Contains("Tableco", timeline);

@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Http.Headers;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // Talks to the running site at http://127.0.0.1:8080 (started by run.sh) as a browser would.
@@ -28,10 +27,9 @@ public static class Site
     // Posts an ad through the postAd form, as the signed-in member of this browser.
     public static async Task PostAd(this HttpClient member, string company, string city, string category, byte[] photo)
     {
-        string form = await member.GetStringAsync("/account/postAd");
-        string uid = Regex.Match(form, "name=\"uid\" value=\"(\\d+)\"").Groups[1].Value;
+        Assert.Contains("action=\"/account/saveTimeLineData\"", await member.GetStringAsync("/account/postAd"));
         var content = new MultipartFormDataContent();
-        foreach (var (name, value) in new[] { ("uid", uid), ("company", company), ("details", company + " details"), ("phone", "555"),
+        foreach (var (name, value) in new[] { ("company", company), ("details", company + " details"), ("phone", "555"),
                                               ("address", "1 Main Street"), ("city", city), ("price", "40"), ("category", category) })
             content.Add(new StringContent(value), name);
         var file = new ByteArrayContent(photo);

@@ -7,6 +7,7 @@ using System.Web;
 using System.Web.Mvc;
 using System.Data.SqlClient;
 using System.Web.Security;
+using System.Configuration;
 
 namespace MvcApplication1.Controllers
 {
@@ -83,7 +84,7 @@ namespace MvcApplication1.Controllers
                String mail=null;
                try
             {
-                  userId = Request.Cookies["userID"].Value;
+                  userId = Request.IsAuthenticated ? User.Identity.Name : null;
                    mail = Request.Cookies["email"].Value;
                    if (userId != null && mail!=null)
                    {
@@ -93,7 +94,7 @@ namespace MvcApplication1.Controllers
                        ViewBag.id = userId;
 
                        ViewBag.flag = flag;
-                       return RedirectToAction("/timeline");
+                       return RedirectToAction("timeline");
                    }
                 else
                    {
@@ -158,11 +159,12 @@ namespace MvcApplication1.Controllers
             }
         }
 
+        [Authorize]
         public ActionResult timeline()
         {
             
             ViewBag.Title = "Timeline Ad's Globe";
-            int id = int.Parse(Request.Cookies["userID"].Value); 
+            int id = int.Parse(User.Identity.Name); 
             string mail = Request.Cookies["email"].Value;
             ViewBag.mail = mail;
             List<TimeLine> data = acc.timeline(mail, id);
@@ -188,8 +190,8 @@ namespace MvcApplication1.Controllers
             return View();
         }
         public ActionResult postAd(){
-            String userId = Request.Cookies["userID"].Value; 
-            String mail= Request.Cookies["email"].Value;
+            String userId = Request.IsAuthenticated ? User.Identity.Name : null; 
+            String mail= Request.Cookies["email"]?.Value;
                bool flag = true;
             try
             {
@@ -236,16 +238,16 @@ namespace MvcApplication1.Controllers
                     Boolean result = acc.verify(email, password);
                     if (result)
                     {
-                        if (email == "admin@classifieds.example" && password == "admin"){
+                        if (email == ConfigurationManager.AppSettings["adminEmail"] && password == ConfigurationManager.AppSettings["adminPassword"]){
                             Response.Cookies["email"].Value = email;
-                            Response.Cookies["userID"].Value = acc.getId(email, password).ToString();
+                            FormsAuthentication.SetAuthCookie(acc.getId(email, password).ToString(), false);
                             Response.Cookies["userID"].Expires = DateTime.Now.AddDays(1);
                             return Redirect("/admin/dashboard");
                         }else{
                             Response.Cookies["email"].Value = email;
-                            Response.Cookies["userID"].Value = acc.getId(email, password).ToString();
+                            FormsAuthentication.SetAuthCookie(acc.getId(email, password).ToString(), false);
                             Response.Cookies["userID"].Expires = DateTime.Now.AddDays(1);
-                            return RedirectToAction("/timeline");
+                            return RedirectToAction("timeline");
                         }
                     }
                     else
@@ -266,11 +268,11 @@ namespace MvcApplication1.Controllers
           
         }
 
-        [HttpPost]
+        [HttpPost, Authorize]
         public ActionResult saveTimeLineData() {
             int data = Request.Files["ImageData"].ContentLength;
             var image2 = Request.Files["ImageData"];
-            var uid = Request["uid"];
+            var uid = User.Identity.Name;
             var postData = new TimeLine() {
             
             UserID= int.Parse(uid),
@@ -314,7 +316,7 @@ namespace MvcApplication1.Controllers
          
            return  acc.GetImageFromDataBase(Id);
         }
-        [HttpPost]
+        [HttpPost, Authorize]
         public ActionResult updatePost(int Id)
         {
             var mail = Request.Cookies["email"].Value;
@@ -375,7 +377,8 @@ namespace MvcApplication1.Controllers
                 if (Request["address"] != "")
                     post.StreetAddress = Request["address"];
 
-                acc.saveUpdatedData(id, post);
+                if (acc.updatePost(id).UserID.ToString() == User.Identity.Name)
+                    acc.saveUpdatedData(id, post);
             }
             catch (Exception)
             {
@@ -387,7 +390,8 @@ namespace MvcApplication1.Controllers
         }
         public ActionResult deletePost(int Id)
         {
-            acc.deletePost(Id);
+            if (acc.updatePost(Id).UserID.ToString() == User.Identity.Name)
+                acc.deletePost(Id);
             return RedirectToAction("timeline");
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Web.Mvc;
 using MvcApplication1.Models;
@@ -9,6 +10,10 @@ namespace MvcApplication1.Controllers
     {
         public ActionResult dashboard()
         {
+            var acc = new accountImplementation();
+            string adminEmail = ConfigurationManager.AppSettings["adminEmail"], adminPassword = ConfigurationManager.AppSettings["adminPassword"];
+            if (!acc.verify(adminEmail, adminPassword) || acc.getId(adminEmail, adminPassword).ToString() != User.Identity.Name)
+                return new HttpUnauthorizedResult();
             ViewBag.Title = "Dashboard Ad's Globe";
             ViewBag.Home = "/";
             ViewBag.About = "/home/about";
