@@ -270,7 +270,6 @@ namespace MvcApplication1.Controllers
 
         [HttpPost, Authorize]
         public ActionResult saveTimeLineData() {
-            int data = Request.Files["ImageData"].ContentLength;
             var image2 = Request.Files["ImageData"];
             var uid = User.Identity.Name;
             var postData = new TimeLine() {
@@ -292,10 +291,8 @@ namespace MvcApplication1.Controllers
         }
         public byte[] ConvertToBytes(HttpPostedFileBase image)
         {
-            byte[] imageBytes = null;
             BinaryReader reader = new BinaryReader(image.InputStream);
-            imageBytes = reader.ReadBytes(image.ContentLength);
-            return imageBytes;
+            return reader.ReadBytes(image.ContentLength);
         }
 
         public ActionResult RetrieveImage(int id)
@@ -319,9 +316,6 @@ namespace MvcApplication1.Controllers
         [HttpPost, Authorize]
         public ActionResult updatePost(int Id)
         {
-            var mail = Request.Cookies["email"].Value;
-            
-
             var attribute = acc.updatePost(Id);
 
             ViewBag.Description = attribute.Description;
@@ -355,8 +349,6 @@ namespace MvcApplication1.Controllers
         {
            try
             {
-                var id = Id;
-             
                 var post = new TimeLine();
                 int dataImage = Request.Files["ImageData"].ContentLength;
                 if (dataImage != 0)
@@ -377,8 +369,8 @@ namespace MvcApplication1.Controllers
                 if (Request["address"] != "")
                     post.StreetAddress = Request["address"];
 
-                if (acc.updatePost(id).UserID.ToString() == User.Identity.Name)
-                    acc.saveUpdatedData(id, post);
+                if (acc.updatePost(Id).UserID.ToString() == User.Identity.Name)
+                    acc.saveUpdatedData(Id, post);
             }
             catch (Exception)
             {
