@@ -12,9 +12,9 @@ namespace MvcApplication1.Controllers
     public class ItemsController : Controller
     {
         private itemImplementation itemImp; 
-        public ItemsController(itemImplementation o)
+        public ItemsController(itemImplementation implementation)
         {
-            itemImp = o;
+            itemImp = implementation;
         }
 
         // GET: /Items/loadedItems
@@ -49,11 +49,11 @@ namespace MvcApplication1.Controllers
 
             string cat = Request.QueryString["category"];
 
-            List<TimeLine> h = itemImp.loadedItems(cat);
-            if (h != null)
+            List<TimeLine> items = itemImp.loadedItems(cat);
+            if (items != null)
             {
 
-                ViewBag.data = h;
+                ViewBag.data = items;
 
                 ViewBag.flag = flag;
 
@@ -75,7 +75,7 @@ namespace MvcApplication1.Controllers
             {
 
 
-                ViewBag.datu = s;
+                ViewBag.data = s;
             }
             else
             {

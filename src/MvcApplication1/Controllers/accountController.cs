@@ -15,9 +15,9 @@ namespace MvcApplication1.Controllers
     {
         
         accountImplementation acc;
-        public accountController(accountImplementation I) {
+        public accountController(accountImplementation implementation) {
         
-         acc = I;
+         acc = implementation;
         }
          
 
@@ -222,9 +222,9 @@ namespace MvcApplication1.Controllers
             return RedirectToAction("signin");
         }
         [HttpPost]
-        public ActionResult insert(User use) {
+        public ActionResult insert(User user) {
 
-            acc.insert(use);
+            acc.insert(user);
             return RedirectToAction("signin");
         }
         [HttpPost]
@@ -270,7 +270,7 @@ namespace MvcApplication1.Controllers
 
         [HttpPost, Authorize]
         public ActionResult saveTimeLineData() {
-            var image2 = Request.Files["ImageData"];
+            var image = Request.Files["ImageData"];
             var uid = User.Identity.Name;
             var postData = new TimeLine() {
             
@@ -282,7 +282,7 @@ namespace MvcApplication1.Controllers
             City = Request["city"],
             Prices = Request["price"],
             Category = Request["category"],
-            Photo = ConvertToBytes(image2)
+            Photo = ConvertToBytes(image)
             
             };   
             
